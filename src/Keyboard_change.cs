@@ -103,13 +103,14 @@ namespace Change_Keyboard_Keys
 
 
                 Console.Write("How many keys would you like to change? ");
-                // This value goes into the header as one hex byte via ToString("X2"), so 3 becomes
-                // "03". A count above 255 gives more digits and shifts every later byte.
+                // The header counts the entries including the closing all-zero one, so this value
+                // plus one goes in as one hex byte via ToString("X2"): 2 becomes "03". A count
+                // above 254 gives more digits and shifts every later byte.
                 uniValues.keyChangeNumber = Convert.ToInt32(Console.ReadLine());
                 System.IO.Directory.CreateDirectory(@"C:\Keyboard Change\");
 
                 //File text Used to write to file, this is the initial writing including the number of chnages. This is not checked so if you add a key then remove a key this will malfunction
-                File.WriteAllText(uniValues.regFile, "Windows Registry Editor Version 5.00\r\n[HKEY_LOCAL_MACHINE\\SYSTEM\\CurrentControlSet\\Control\\Keyboard Layout]\r\n\"Scancode Map\"=hex:00,00,00,00,00,00,00,00," + uniValues.keyChangeNumber.ToString("X2") + ",00,00,00,");
+                File.WriteAllText(uniValues.regFile, "Windows Registry Editor Version 5.00\r\n[HKEY_LOCAL_MACHINE\\SYSTEM\\CurrentControlSet\\Control\\Keyboard Layout]\r\n\"Scancode Map\"=hex:00,00,00,00,00,00,00,00," + (uniValues.keyChangeNumber + 1).ToString("X2") + ",00,00,00,");
 
                 
                 // The loop runs keyChangeNumber times, from 1 up to that count. Zero or a negative
