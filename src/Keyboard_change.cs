@@ -38,7 +38,7 @@ namespace Change_Keyboard_Keys
                                 "tab", "esc", "caps", "lshift", "lctrl", "lwin", "rwin", "lalt", "space", "ralt", "rctrl", "uparrow", "dnarrow", "larrow", "rarrow", "bkspace", "enter", "rshift", "incert", "home", "pgup", "pgdn", "end", "prtsc", "scrlock", "pause", "f1", "f2", "f3", "f4", "f5", "f6", "f7", "f8", "f9", "f10", "f11", "f12", "disable" };
 
         //Scancode value for key
-        public static string[] keyValue = { "02,00,", "03,00,", "04,00,", "05,00,", "06,00,", "07,00,", "08,00,", "09,00,", "0A,00,", "0B,00,", "10,00,", "11,00,", "12,00,", "13,00,", "14,00,", "15,00,", "16,00,", "17,00,", "18,00,", "19,00,", "1E,00,", "1F,00,", "20,00,", "21,00,", "22,00,", "23,00,", "24,00,", "25,00,", "26,00,", "2C,00,", "2D,00,", "2E,00,", "2F,00,", "30,00,", "31,00,", "32,00,", "29,00,", "0C,00,", "0D,00,", "1A,00,", "1B,00,", "27,00,", "28,00,", "2B,00,", "56,00,", "33,00,", "34,00,", "35,00,", "4F,00,", "50,00,", "51,00,", "4B,00,", "4C,00,", "4D,00,", "47,00,", "48,00,", "49,00,", "52,00,", "53,00,", "4A,00,", "4E,00,", "35,E0,", "1C,E0,", "45,00,", "0F,00,", "01,00,", "3A,00,", "2A,00,", "1D,00,", "5B,E0,", "5C,E0,", "38,00,", "39,00,", "38,E0,", "1D,E0,", "48,E0,", "50,E0,", "4B,E0,", "4D,E0,", "0E,00,", "1C,00,", "36,00,", "52,E0,", "47,E0,", "49,E0,", "51,E0,", "4F,E0,", "A2,E0,", "46,00,", "45,00,", "3B,00,", "3C,00,", "3D,00,", "3E,00,", "3F,00,", "40,00,", "41,00,", "42,00,", "43,00,", "44,00,", "57,00,", "58,00,", "00,00," };
+        public static string[] keyValue = { "02,00,", "03,00,", "04,00,", "05,00,", "06,00,", "07,00,", "08,00,", "09,00,", "0A,00,", "0B,00,", "10,00,", "11,00,", "12,00,", "13,00,", "14,00,", "15,00,", "16,00,", "17,00,", "18,00,", "19,00,", "1E,00,", "1F,00,", "20,00,", "21,00,", "22,00,", "23,00,", "24,00,", "25,00,", "26,00,", "2C,00,", "2D,00,", "2E,00,", "2F,00,", "30,00,", "31,00,", "32,00,", "29,00,", "0C,00,", "0D,00,", "1A,00,", "1B,00,", "27,00,", "28,00,", "2B,00,", "56,00,", "33,00,", "34,00,", "35,00,", "4F,00,", "50,00,", "51,00,", "4B,00,", "4C,00,", "4D,00,", "47,00,", "48,00,", "49,00,", "52,00,", "53,00,", "4A,00,", "4E,00,", "35,E0,", "1C,E0,", "45,00,", "0F,00,", "01,00,", "3A,00,", "2A,00,", "1D,00,", "5B,E0,", "5C,E0,", "38,00,", "39,00,", "38,E0,", "1D,E0,", "48,E0,", "50,E0,", "4B,E0,", "4D,E0,", "0E,00,", "1C,00,", "36,00,", "52,E0,", "47,E0,", "49,E0,", "51,E0,", "4F,E0,", "37,E0,", "46,00,", "45,00,", "3B,00,", "3C,00,", "3D,00,", "3E,00,", "3F,00,", "40,00,", "41,00,", "42,00,", "43,00,", "44,00,", "57,00,", "58,00,", "00,00," };
 
 
         private static void deleteReg()
@@ -129,11 +129,23 @@ namespace Change_Keyboard_Keys
 
                     //Index of the key and the key it is to be changed to
                     var changeIndex = Array.IndexOf(keyArray.keys, userChange);
-                    // An unlisted key gives -1 from IndexOf, so this indexer throws and ends the
-                    // program partway through writing the file.
+                    // An unlisted key gives -1 from IndexOf, so the key is asked for again until
+                    // it is one from the list.
+                    while (changeIndex < 0)
+                    {
+                        Console.WriteLine("\"" + userChange + "\" is not in the list, what key are you changing? ");
+                        userChange = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                        changeIndex = Array.IndexOf(keyArray.keys, userChange);
+                    }
                     string changeTo = keyArray.keyValue[changeIndex];
 
                     var valueIndex = Array.IndexOf(keyArray.keys, willChange);
+                    while (valueIndex < 0)
+                    {
+                        Console.WriteLine("\"" + willChange + "\" is not in the list, what key are you changing it to? ");
+                        willChange = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                        valueIndex = Array.IndexOf(keyArray.keys, willChange);
+                    }
                     string willBeKey = keyArray.keyValue[valueIndex];
 
 

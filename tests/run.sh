@@ -18,13 +18,13 @@ fresh() {
 }
 run() { (cd "$work" && MONO_REGISTRY_PATH="$work/reg" mono "$exe" 2>/dev/null); }
 
-# New map: caps becomes lctrl, num/ is disabled.
+# New map: caps becomes lctrl, rwin is disabled, prtsc becomes esc after a mistyped name is asked again.
 fresh
-printf '2\ncaps\nlctrl\nnum/\ndisable\n\n' | run >/dev/null
+printf '3\ncaps\nlctrl\nrwin\ndisable\nprtscc\nesc\nprtsc\n\n' | run >/dev/null
 reg=$(tr -d '\r' <"$work/C:\\Keyboard Change\\Change\\ScancodeChange.reg")
 grep -qxF 'Windows Registry Editor Version 5.00' <<<"$reg" &&
 grep -qxF '[HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\Keyboard Layout]' <<<"$reg" &&
-grep -qxF '"Scancode Map"=hex:00,00,00,00,00,00,00,00,03,00,00,00,1D,00,3A,00,00,00,35,E0,00,00,00,00' <<<"$reg"
+grep -qxF '"Scancode Map"=hex:00,00,00,00,00,00,00,00,04,00,00,00,1D,00,3A,00,00,00,5C,E0,01,00,37,E0,00,00,00,00' <<<"$reg"
 check "new map writes the .reg file" $?
 
 # Undo: an empty answer keeps an existing map, y deletes it.
