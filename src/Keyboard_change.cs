@@ -82,8 +82,7 @@ namespace Change_Keyboard_Keys
                         Console.WriteLine();
                         Console.WriteLine("You already have a scancode implemented, Would you like to undo the changes made? ");
                         Console.WriteLine("Press y or b for yes. To continue without undoing press enter.");
-                        // Passing an empty char array to TrimStart and TrimEnd trims whitespace.
-                        String reverseChannel = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                        String reverseChannel = Console.ReadLine().ToLower().TrimStart().TrimEnd();
                         if (reverseChannel == "y")
                         {
                             // After removal the program does not exit. It continues into building
@@ -121,10 +120,10 @@ namespace Change_Keyboard_Keys
                     Console.WriteLine("Key Change " + i);
 
                     Console.WriteLine("What key are you changing? ");
-                    String userChange = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                    String userChange = Console.ReadLine().ToLower().TrimStart().TrimEnd();
 
                     Console.WriteLine("What key are you changing it to? ");
-                    String willChange = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                    String willChange = Console.ReadLine().ToLower().TrimStart().TrimEnd();
 
 
                     //Index of the key and the key it is to be changed to
@@ -134,7 +133,7 @@ namespace Change_Keyboard_Keys
                     while (changeIndex < 0)
                     {
                         Console.WriteLine("\"" + userChange + "\" is not in the list, what key are you changing? ");
-                        userChange = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                        userChange = Console.ReadLine().ToLower().TrimStart().TrimEnd();
                         changeIndex = Array.IndexOf(keyArray.keys, userChange);
                     }
                     string changeTo = keyArray.keyValue[changeIndex];
@@ -143,7 +142,7 @@ namespace Change_Keyboard_Keys
                     while (valueIndex < 0)
                     {
                         Console.WriteLine("\"" + willChange + "\" is not in the list, what key are you changing it to? ");
-                        willChange = Console.ReadLine().ToLower().TrimStart(new char[] { }).TrimEnd(new char[] { });
+                        willChange = Console.ReadLine().ToLower().TrimStart().TrimEnd();
                         valueIndex = Array.IndexOf(keyArray.keys, willChange);
                     }
                     string willBeKey = keyArray.keyValue[valueIndex];
