@@ -136,7 +136,7 @@ namespace Change_Keyboard_Keys
                         userChange = Console.ReadLine().ToLower().TrimStart().TrimEnd();
                         changeIndex = Array.IndexOf(keyArray.keys, userChange);
                     }
-                    string changeTo = keyArray.keyValue[changeIndex];
+                    string changeFrom = keyArray.keyValue[changeIndex];
 
                     var valueIndex = Array.IndexOf(keyArray.keys, willChange);
                     while (valueIndex < 0)
@@ -154,7 +154,7 @@ namespace Change_Keyboard_Keys
                         // Each map entry is 4 bytes: the scancode to produce first, then the key
                         // that produces it. Swapping these two writes reverses the mapping.
                         sw.Write(willBeKey);
-                        sw.Write(changeTo);
+                        sw.Write(changeFrom);
                     }
                 }
 
