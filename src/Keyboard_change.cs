@@ -168,7 +168,7 @@ namespace Change_Keyboard_Keys
                 // The .reg extension lets Process.Start hand the file to the registry import
                 // handler. Move throws if the target already exists, which the folder deletion at
                 // startup prevents.
-                System.IO.File.Move(@"C:\Keyboard Change\ScancodeChange.txt", @"C:\Keyboard Change\Change\ScancodeChange.reg");
+                System.IO.File.Move(uniValues.regFile, @"C:\Keyboard Change\Change\ScancodeChange.reg");
 
                 Process.Start(@"C:\Keyboard Change\Change\ScancodeChange.reg");
 
